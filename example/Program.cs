@@ -87,7 +87,10 @@ public static class Program
             int view = 0;
             screen += " | view";
             foreach (Transform child in GameObject.FindGameObjectWithTag("Camera").transform)
-                if (child.gameObject.activeSelf) screen += " " + view++; else view++;
+            {
+                if (child.gameObject.activeSelf) screen += " " + view;
+                view++;
+            }
             screen += " | truck " + GameObject.FindGameObjectWithTag("Truck").transform.position;
             screen += " worker " + GamePlay.instance.workerParent.transform.position;
             foreach (var roller in new[] { "b1", "b2", "b3", "b4" }) screen += " " + roller + " " + GameObject.FindGameObjectWithTag(roller).transform.position;
