@@ -158,7 +158,7 @@ public class mainmenu : MonoBehaviour
         {
             GetComponent<AudioSource>().PlayOneShot(Buttonaudiclip, 1f);
             settingPanel.SetActive(true);
-            
+            mainPanel.SetActive(false);
         }
         else if (btn_name == "quitYes")
         {

@@ -88,6 +88,10 @@ public class GameTests
         Assert.True(Shown("TruckSelectionPanel"));
         Play("back", "setting");
         Assert.True(Shown("settingPanel"));
+        Assert.False(Shown("mainPanel"));
+        Assert.Contains("ad 1 shown", Play("back"));
+        Assert.False(Shown("settingPanel"));
+        Assert.True(Shown("mainPanel"));
         Play("back");
         Assert.True(Shown("quitPanel"));
         Assert.False(Shown("mainPanel"));
@@ -104,10 +108,10 @@ public class GameTests
         Play("setting", "soundBtn");
         Assert.Equal(1, PlayerPrefs.GetInt("sound"));
         Assert.Equal("soundOff", Menu.soundBtn.GetComponent<Image>().sprite.name);
-        Assert.DoesNotContain("clip", Play("more"));
-        Play("soundBtn");
+        Assert.DoesNotContain("clip", Play("back"));
+        Play("setting", "soundBtn");
         Assert.Equal(0, PlayerPrefs.GetInt("sound"));
-        Assert.Contains("clip click", Play("more"));
+        Assert.Contains("clip click", Play("back"));
     }
 
     [Fact]
