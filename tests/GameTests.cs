@@ -59,7 +59,7 @@ public class GameTests
     }
 
     [Fact]
-    public void M1_MenuOpensWithTheSavedState()
+    public void MenuOpensWithTheSavedState()
     {
         PlayerPrefs.SetInt("coins", 700);
         PlayerPrefs.SetInt("Truck1", 1);
@@ -76,7 +76,7 @@ public class GameTests
     }
 
     [Fact]
-    public void M2_NavigateThePanels()
+    public void NavigateThePanels()
     {
         Play("play");
         Assert.True(Shown("TruckSelectionPanel"));
@@ -103,7 +103,7 @@ public class GameTests
     }
 
     [Fact]
-    public void M3_SoundOffAndOn()
+    public void SoundOffAndOn()
     {
         Play("setting", "soundBtn");
         Assert.Equal(1, PlayerPrefs.GetInt("sound"));
@@ -115,7 +115,7 @@ public class GameTests
     }
 
     [Fact]
-    public void M4_BrowseTrucksWrapsBothWays()
+    public void BrowseTrucksWrapsBothWays()
     {
         Play("play", "right");
         Assert.Equal("1", Children(Menu.Trucks));
@@ -130,7 +130,7 @@ public class GameTests
     }
 
     [Fact]
-    public void M5_BuyATruckAtTheExactPrice()
+    public void BuyATruckAtTheExactPrice()
     {
         PlayerPrefs.SetInt("coins", 500);
         Play("play", "right", "BuyButton");
@@ -143,7 +143,7 @@ public class GameTests
     }
 
     [Fact]
-    public void M5_OneCoinShortShowsTheAlert()
+    public void OneCoinShortShowsTheAlert()
     {
         PlayerPrefs.SetInt("coins", 499);
         Play("play", "right", "BuyButton");
@@ -160,7 +160,7 @@ public class GameTests
     }
 
     [Fact]
-    public void M6_RewardAdAddsCoins()
+    public void RewardAdAddsCoins()
     {
         Play("Reward");
         Assert.Equal(200, PlayerPrefs.GetInt("coins"));
@@ -168,7 +168,7 @@ public class GameTests
     }
 
     [Fact]
-    public void M7_RateUsMoreAndGift()
+    public void RateUsMoreAndGift()
     {
         Assert.Contains("open https://play.google.com/store/apps/details?id=", Play("rateUs"));
         Assert.Contains("clip click", Play("more"));
@@ -176,7 +176,7 @@ public class GameTests
     }
 
     [Fact]
-    public void M8_PickTruckAndLevel()
+    public void PickTruckAndLevel()
     {
         PlayerPrefs.SetInt("Truck2", 1);
         Play("play", "left", "playButtonTruck", "Level1");
@@ -187,7 +187,7 @@ public class GameTests
     }
 
     [Fact]
-    public void G1_LevelSetup()
+    public void LevelSetup()
     {
         PlayerPrefs.SetInt("level", 2);
         Into(3);
@@ -201,7 +201,7 @@ public class GameTests
     }
 
     [Fact]
-    public void G2_PauseAndResume()
+    public void PauseAndResume()
     {
         Into(1);
         Assert.Contains("ad 3 shown", Play("GamePauseButton"));
@@ -215,7 +215,7 @@ public class GameTests
     }
 
     [Fact]
-    public void G3_RestartAndMainMenu()
+    public void RestartAndMainMenu()
     {
         Into(1);
         var before = Truck;
@@ -229,7 +229,7 @@ public class GameTests
     }
 
     [Fact]
-    public void G4_GearSwitch()
+    public void GearSwitch()
     {
         Into(1);
         Play("gear 1");
@@ -241,7 +241,7 @@ public class GameTests
     }
 
     [Fact]
-    public void G5_SlowStopCompletesTheLevelAndNextOpensLevelSelection()
+    public void SlowStopCompletesTheLevelAndNextOpensLevelSelection()
     {
         Into(1);
         Play("speed 5.1", "enter FinishLine", "wait 1");
@@ -266,7 +266,7 @@ public class GameTests
     }
 
     [Fact]
-    public void G6_FailShowsThePanelOnce()
+    public void FailShowsThePanelOnce()
     {
         Into(1);
         var said = Play("hit environment", "hit environment");
@@ -282,7 +282,7 @@ public class GameTests
     }
 
     [Fact]
-    public void G7_StopHint()
+    public void StopHint()
     {
         Into(1);
         Assert.False(Shown("StopText"));
@@ -291,7 +291,7 @@ public class GameTests
     }
 
     [Fact]
-    public void G8_RollersArePushedEveryStepAfterTheirPoint()
+    public void RollersArePushedEveryStepAfterTheirPoint()
     {
         Into(1);
         Play("wait 2");
@@ -310,7 +310,7 @@ public class GameTests
     }
 
     [Fact]
-    public void G9_WorkerWalksTheLoopUnlessHeld()
+    public void WorkerWalksTheLoopUnlessHeld()
     {
         Into(1);
         var worker = GamePlay.instance.workerParent.GetComponent<Movementpoints>();
@@ -329,7 +329,7 @@ public class GameTests
     }
 
     [Fact]
-    public void A1_UICommunicatorSurvivesAndAnswersTheAndroidSide()
+    public void UICommunicatorSurvivesAndAnswersTheAndroidSide()
     {
         Play();
         var first = UICommunicator.instance;
